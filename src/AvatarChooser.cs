@@ -191,8 +191,7 @@ namespace AvatarChooser
             spriteBatch.Begin();
             for (int i = 0; i < numFractals; i++)
             {
-                Color color=Color.White;
-                spriteBatch.Draw(fractals[i].ImageTexture, new Vector2(gridsize*(i%gridstep), gridsize*(i/gridstep)), color);
+                spriteBatch.Draw(fractals[i].ImageTexture, new Vector2(gridsize*(i%gridstep), gridsize*(i/gridstep)), Color.White);
             }
 
             spriteBatch.End();
