@@ -111,8 +111,8 @@ namespace AvatarChooser
             MouseState mouseState = Mouse.GetState();
             int x = mouseState.X;
             int y = mouseState.Y;
-            double xPos = 2.0 * ((x % gridsize) - 150.0) / 300.0;
-            double yPos = 2.0 * ((y % gridsize) - 150.0) / 300.0;
+            double xPos = 2.0 * ((x % gridsize) - 150.0) / gridsize;
+            double yPos = 2.0 * ((y % gridsize) - 150.0) / gridsize;
             int index = (x / gridsize) + (y / gridsize) * gridstep;
             currentIndex = -1;
             if (x >= 0 && x < gridstep * gridsize && y >= 0 && y < gridstep * gridsize &&
